@@ -1,0 +1,9 @@
+using System;
+
+        [Serializable]
+public enum FeatureType
+{
+	Mountains,
+	Hills,
+	Plateaus
+}

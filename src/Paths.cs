@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class Paths
 {
+    public UnityScript.Lang.Array points;
+    public int pFinishLinePathNum;
+
     public Paths(int trackNum)
     {
         points =new UnityScript.Lang.Array();

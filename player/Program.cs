@@ -102,7 +102,7 @@ public static class Program
 	{
 		GameObject go = t.gameObject;
 		string s = indent + go.name + (go.active ? "" : " (inactive)") + (go.renderer && !go.renderer.enabled ? " (hidden)" : "")
-			+ " at " + t.position + " turned " + t.rotation.eulerAngles;
+			+ " at " + t.position + " turned " + t.rotation.eulerAngles + (t.localScale.x != 1 ? " scale " + t.localScale : "");
 		if (go.renderer) {
 			Material m = go.renderer.material;
 			if (m.mainTexture) s += " texture " + m.mainTexture.name;

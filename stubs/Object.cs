@@ -176,11 +176,8 @@ namespace UnityEngine
 		public Renderer renderer { get { return go.renderer; } }
 		public AudioSource audio { get { return go.audio; } }
 		public Animation animation { get { return go.animation; } }
-		public string tag { get { return go.tag; } }
 
 		public Component GetComponent (Type type) { return go.GetComponent (type); }
-
-		public void SendMessage (string methodName, object value) { go.SendMessage (methodName, value); }
 
 		// After a copy, fields that pointed into the original point into the copy.
 		internal virtual void Remap (Dictionary<Object, Object> map)

@@ -79,32 +79,20 @@ public class RuleTests : Play
 		Assert.Equal (0, player.pCurPathNum);
 	}
 
-	[Fact]
-	public void Winning_track_4_qualifies_for_track_1 ()
+	[Theory]
+	[InlineData (4, 5, "1st", "You Qualified for the next Race!", 5, 1, 2)]
+	[InlineData (2, 3, "2nd", "Failed To Qualify", 2, 2, 3)]
+	public void First_place_qualifies_for_the_next_track_after_4_comes_1_else_space_races_it_again (int unlock, int level, string rank, string info, int unlockAfter, int trackAfter, int levelAfter)
 	{
-		PlayerPrefs.SetInt ("unlockLevel", 4);
-		Race (5);
-		game.txt_rank.text = "1st";
+		PlayerPrefs.SetInt ("unlockLevel", unlock);
+		Race (level);
+		game.txt_rank.text = rank;
 		game.setMode ("finish");
-		Assert.Equal ("You Qualified for the next Race!", game.txt_staticInfo.text);
-		Assert.Equal (5, PlayerPrefs.GetInt ("unlockLevel"));
-		Assert.Equal (1, PlayerPrefs.GetInt ("trackNum"));
+		Assert.Equal (info, game.txt_staticInfo.text);
+		Assert.Equal (unlockAfter, PlayerPrefs.GetInt ("unlockLevel"));
+		Assert.Equal (trackAfter, PlayerPrefs.GetInt ("trackNum"));
 		Do ("key space");
-		Assert.Equal (2, Application.loadedLevel);
-	}
-
-	[Fact]
-	public void Finishing_behind_fails_and_space_races_the_same_track_again ()
-	{
-		PlayerPrefs.SetInt ("unlockLevel", 2);
-		Race (3);
-		game.txt_rank.text = "2nd";
-		game.setMode ("finish");
-		Assert.Equal ("Failed To Qualify", game.txt_staticInfo.text);
-		Assert.Equal (2, PlayerPrefs.GetInt ("unlockLevel"));
-		Assert.Equal (2, PlayerPrefs.GetInt ("trackNum"));
-		Do ("key space");
-		Assert.Equal (3, Application.loadedLevel);
+		Assert.Equal (levelAfter, Application.loadedLevel);
 	}
 
 	[Fact]

@@ -37,10 +37,8 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType (Type type)
 		{
-			foreach (GameObject go in Scene.Active ())
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType (c)) return c;
-			return null;
+			List<Component> found = Scene.Components (type);
+			return found.Count > 0 ? found[0] : null;
 		}
 
 		// Copies the original's object and its children with every component; references into the

@@ -56,11 +56,7 @@ namespace UnityEngine
 
 		static List<Collider> Colliders ()
 		{
-			List<Collider> list = new List<Collider> ();
-			foreach (GameObject go in Scene.Active ())
-				foreach (Component c in go.components)
-					if (c is Collider && ((Collider)c).enabled) list.Add ((Collider)c);
-			return list;
+			return Scene.Components (typeof(Collider)).ConvertAll (c => (Collider)c).FindAll (c => c.enabled);
 		}
 
 		internal static void Step ()

@@ -76,18 +76,18 @@ namespace UnityEngine
 			Call ((MonoBehaviour)c, "Main", null, false);
 		}
 
-		static List<MonoBehaviour> Behaviours ()
+		// The components of that type on the active objects, in scene order.
+		internal static List<Component> Components (Type type)
 		{
-			List<MonoBehaviour> list = new List<MonoBehaviour> ();
+			List<Component> list = new List<Component> ();
 			foreach (GameObject go in Active ())
-				foreach (Component c in go.components)
-					if (c is MonoBehaviour) list.Add ((MonoBehaviour)c);
+				list.AddRange (go.components.FindAll (c => type.IsInstanceOfType (c)));
 			return list;
 		}
 
 		static void Pass (string method)
 		{
-			foreach (MonoBehaviour b in Behaviours ()) {
+			foreach (MonoBehaviour b in Components (typeof(MonoBehaviour))) {
 				if (b.destroyed || !b.go.active || !b.go.inScene) continue;
 				if (!b.awoken) Awake (b);
 				if (!b.enabled) continue;

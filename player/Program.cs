@@ -30,7 +30,8 @@ public static class Program
 		for (int i = Math.Max (1, (int)Math.Round (seconds / Step)); i > 0; i--) Application.RunFrame ();
 	}
 
-	static float Number (string s) { return float.Parse (s, CultureInfo.InvariantCulture); }
+	// The number in word i of the command; false when the word is missing or not a number.
+	static bool Number (string[] w, int i, out float n) { n = 0; return i < w.Length && float.TryParse (w[i], CultureInfo.InvariantCulture, out n); }
 
 	public static void Command (string line)
 	{
@@ -40,19 +41,23 @@ public static class Program
 		// but the last word.
 		string name = string.Join (" ", w, 1, Math.Max (0, w.Length - (w[0] == "send" ? 2 : 1)));
 		GameObject target = w[0] == "click" || w[0] == "send" || w[0] == "look" ? Find (name) : null;
+		float s = Step, y;
 		switch (w[0]) {
 		case "wait":
-			Frames (Number (w[1]));
+			if (!Number (w, 1, out s)) break;
+			Frames (s);
 			return;
 		case "key":
+			if (w.Length < 2 || w.Length > 2 && !Number (w, 2, out s)) break;
 			string[] keys = w[1].Split ('+');
 			foreach (string k in keys) Input.SetKey (k, true);
-			Frames (w.Length > 2 ? Number (w[2]) : Step);
+			Frames (s);
 			foreach (string k in keys) Input.SetKey (k, false);
 			Application.RunFrame ();
 			return;
 		case "mouse":
-			Input.SetMousePosition (Number (w[1]), Number (w[2]));
+			if (!Number (w, 1, out s) || !Number (w, 2, out y)) break;
+			Input.SetMousePosition (s, y);
 			Application.RunFrame ();
 			return;
 		case "click":

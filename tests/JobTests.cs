@@ -181,7 +181,8 @@ public class JobTests : Play
 	public void Escape_returns_to_the_menu ()
 	{
 		Race (3);
-		Do ("key escape");
+		Do ("wait x", "key escape");
+		Assert.Contains ("? wait x  (commands: ", Printed);
 		Assert.Equal (1, Application.loadedLevel);
 	}
 

@@ -212,7 +212,7 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void P_stops_and_restarts_time_and_M_mutes_on_its_second_press ()
+	public void P_stops_and_restarts_time_and_M_mutes_on_its_first_press_and_unmutes_on_the_next ()
 	{
 		Race (2);
 		Transform enemy = Obj ("enemy1").transform;
@@ -225,7 +225,7 @@ public class RuleTests : Play
 		Assert.Equal (at.ToString (), enemy.position.ToString ());
 		Do ("key p", "wait 0.2");
 		Assert.NotEqual (clock, game.clockTxt.text);
-		Do ("key m", "key m");
+		Do ("key m");
 		Assert.True (AudioListener.pause);
 		int before = Printed.Length;
 		Do ("click");

@@ -49,9 +49,15 @@ namespace UnityEngine
 			ignored.Add (new KeyValuePair<Collider, Collider> (collider1, collider2));
 		}
 
+		// The pair is a and b, in either order.
+		static bool Pair (KeyValuePair<Collider, Collider> p, Collider a, Collider b)
+		{
+			return (p.Key == a && p.Value == b) || (p.Key == b && p.Value == a);
+		}
+
 		static bool Holds (List<KeyValuePair<Collider, Collider>> pairs, Collider a, Collider b)
 		{
-			return pairs.Exists (p => (p.Key == a && p.Value == b) || (p.Key == b && p.Value == a));
+			return pairs.Exists (p => Pair (p, a, b));
 		}
 
 		static List<Collider> Colliders ()
@@ -86,7 +92,7 @@ namespace UnityEngine
 							Notify (b, "OnCollisionEnter", cb);
 						}
 					} else if (!overlap && was) {
-						touching.RemoveAll (p => (p.Key == a && p.Value == b) || (p.Key == b && p.Value == a));
+						touching.RemoveAll (p => Pair (p, a, b));
 						if (trigger) {
 							Notify (a, "OnTriggerExit", b);
 							Notify (b, "OnTriggerExit", a);

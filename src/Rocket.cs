@@ -31,7 +31,7 @@ public class Rocket : MonoBehaviour
 	
 	// Rockets follow closest target
 	private Car closestEnemy;
-	private int prevDist;
+	private int prevDist = int.MaxValue;
 	private Car car;
 	private float dmgCoef = 1.2f;
 	
@@ -39,7 +39,7 @@ public class Rocket : MonoBehaviour
 	{
 		tf = transform;
 		g = ((Game)(UnityEngine.Object.FindObjectOfType(typeof(Game))));
-		if ( ! car.isPlayer )
+		if ( car.isPlayer )
         {		
 			while (true)
 			{
@@ -124,7 +124,7 @@ public class Rocket : MonoBehaviour
 				
 				if ( dist < dmgDistThresh )
 				{
-					dmgFalloffCoef = (-(explodeDistThresh-dist) * dmgCoef);
+					dmgFalloffCoef = (-(dmgDistThresh-dist) * dmgCoef);
 					
 					// Damage less if player.
 					if (((Car)targets[i]).isPlayer)

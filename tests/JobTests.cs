@@ -190,9 +190,10 @@ public class JobTests : Play
 	public void Player_rocket_flies_to_the_mouse_point_and_damages_the_car_there ()
 	{
 		Race (2);
-		Hold ("enemy1");
-		Car enemy = Get<Car> ("enemy1");
+		Hold ("enemy1", "enemy2");
+		Car enemy = Get<Car> ("enemy1"), near = Get<Car> ("enemy2");
 		enemy.transform.position = Camera.main.ScreenPointToRay (new Vector3 (960, 700, 0)).GetPoint (40);
+		near.transform.position = enemy.transform.position + Vector3.up * 10;
 		Do ("mouse 960 700", "click");
 		Assert.Contains ("sound launch", Printed);
 		Do ("wait 0.02");
@@ -200,7 +201,8 @@ public class JobTests : Play
 		Do ("wait 1");
 		Assert.False (Obj ("rocket"));
 		Assert.True (Obj ("detonator"));
-		Assert.InRange (enemy.health, 94, 97);
+		Assert.InRange (enemy.health, 82, 85);
+		Assert.InRange (near.health, 91, 97);
 	}
 
 	[Fact]

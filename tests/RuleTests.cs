@@ -155,6 +155,22 @@ public class RuleTests : Play
 	}
 
 	[Fact]
+	public void A_player_rocket_that_passes_beside_a_car_explodes_once_it_flies_away_from_it ()
+	{
+		Race (2);
+		Hold ("enemy1");
+		Car enemy = Get<Car> ("enemy1");
+		Do ("mouse 960 700", "click", "wait 0.02");
+		Rigidbody rocket = Obj ("rocket").rigidbody;
+		Vector3 way = rocket.velocity.normalized;
+		enemy.transform.position = rocket.position + way * 20 + Vector3.Cross (way, Vector3.up).normalized * 3.5f;
+		Do ("wait 0.5");
+		Assert.False (rocket);
+		Assert.True (Obj ("detonator"));
+		Assert.InRange (enemy.health, 86, 96);
+	}
+
+	[Fact]
 	public void Health_never_goes_above_full ()
 	{
 		Application.Boot (2);

@@ -50,7 +50,7 @@ public class CarCam : MonoBehaviour
                     {
                         Quaternion waterRot = g.water.transform.rotation;
                         int camZ = -180;
-                        waterRot.z = camZ;
+                        waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, camZ);
                         g.water.transform.rotation = waterRot;
                     }
                     isUnderwater = true;
@@ -61,7 +61,7 @@ public class CarCam : MonoBehaviour
                 {
                     Quaternion waterRot = g.water.transform.rotation;
                     int camZ = 0;
-                    waterRot.z = camZ;
+                    waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, camZ);
                     g.water.transform.rotation = waterRot;
                     isUnderwater = false;
                     RenderSettings.fogEndDistance = fogFar;

@@ -28,7 +28,7 @@ public class PathRecord : MonoBehaviour
         if (Input.GetKeyUp("p")) {
             string str = string.Empty;
             foreach (Point p in points) {
-                str += "points.Push(new Point( Vector3" + p.position + ", Quaternion" + p.rotation + "));\n";
+                str += "points.Push(new Point( Vector3" + p.position.ToString("F3") + ", Quaternion" + p.rotation.ToString("F3") + "));\n";
             }
             Debug.Log(str);
         }

@@ -21,8 +21,8 @@ public class TerrainSurface
 		TerrainData terrainData = ter.terrainData;
 		Vector3 terPosition = ter.transform.position;
          // calculate which splat map cell the worldPos falls within (ignoring y)
-         int mapX = (int)(((worldPos.x - terPosition.x) / terrainData.size.x) * terrainData.alphamapWidth);
-         int mapZ = (int)(((worldPos.z - terPosition.z) / terrainData.size.z) * terrainData.alphamapHeight); 
+         int mapX = Mathf.Clamp((int)(((worldPos.x - terPosition.x) / terrainData.size.x) * terrainData.alphamapWidth), 0, terrainData.alphamapWidth - 1);
+         int mapZ = Mathf.Clamp((int)(((worldPos.z - terPosition.z) / terrainData.size.z) * terrainData.alphamapHeight), 0, terrainData.alphamapHeight - 1); 
  
          // get the splat data for this cell as a 1x1xN 3d array (where N = number of textures)
          float[,,] splatmapData = terrainData.GetAlphamaps (mapX, mapZ, 1, 1); 

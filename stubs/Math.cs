@@ -28,7 +28,8 @@ namespace UnityEngine
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01 (t); return a + (b - a) * t; }
-		public override string ToString () { return "(" + Mathf.F1 (x) + ", " + Mathf.F1 (y) + ", " + Mathf.F1 (z) + ")"; }
+		public override string ToString () { return ToString ("F1"); }
+		public string ToString (string format) { return "(" + Mathf.Text (x, format) + ", " + Mathf.Text (y, format) + ", " + Mathf.Text (z, format) + ")"; }
 	}
 
 	public struct Vector4
@@ -149,7 +150,8 @@ namespace UnityEngine
 			set { this = Euler (value); }
 		}
 
-		public override string ToString () { return "(" + Mathf.F1 (x) + ", " + Mathf.F1 (y) + ", " + Mathf.F1 (z) + ", " + Mathf.F1 (w) + ")"; }
+		public override string ToString () { return ToString ("F1"); }
+		public string ToString (string format) { return "(" + Mathf.Text (x, format) + ", " + Mathf.Text (y, format) + ", " + Mathf.Text (z, format) + ", " + Mathf.Text (w, format) + ")"; }
 	}
 
 	public struct Color
@@ -171,10 +173,11 @@ namespace UnityEngine
 		public static int Abs (int v) { return Math.Abs (v); }
 		public static float Abs (float v) { return Math.Abs (v); }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp (v, 0, 1); }
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Repeat (float t, float length) { return t - (float)Math.Floor (t / length) * length; }
-		internal static string F1 (float f) { return f.ToString ("F1", CultureInfo.InvariantCulture); }
+		internal static string Text (float f, string format) { return f.ToString (format, CultureInfo.InvariantCulture); }
 	}
 
 	public struct Ray

@@ -290,7 +290,7 @@ public class JobTests : Play
 		Do ("key up 3");
 		Assert.True (Application.SceneRoots ().Count (go => go.name == "Sphere") >= 6);
 		Do ("key p");
-		Assert.Matches (@"points\.Push\(new Point\( Vector3\(-?\d+\.\d, -?\d+\.\d, -?\d+\.\d\), Quaternion\((-?\d\.\d, ){3}-?\d\.\d\)\)\);", Printed);
+		Assert.Matches (@"points\.Push\(new Point\( Vector3\(-?\d+\.\d{3}, -?\d+\.\d{3}, -?\d+\.\d{3}\), Quaternion\((-?\d\.\d{3}, ){3}-?\d\.\d{3}\)\)\);", Printed);
 	}
 
 	[Fact]

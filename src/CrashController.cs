@@ -15,7 +15,7 @@ public class CrashController : MonoBehaviour
             soundController.Crash(strength);
         }
     }
-    public void Main() {
+    public void Awake() {
         soundController = (SoundController)transform.root.GetComponent(typeof(SoundController));
         car = (Car)transform.GetComponent(typeof(Car));
     }

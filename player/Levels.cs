@@ -106,7 +106,6 @@ public static class Levels
 
 		Game game = (Game)Make ("Game", null, Vector3.zero).AddComponent (typeof(Game));
 		game.totalLaps = 3;
-		game.muteLevel = 1;
 		game.snd_music = Clip ("music");
 		game.snd_ambient = Clip ("ambient");
 		game.screen_title = MakeScreen ("screen_title", "title_logo");

@@ -32,7 +32,7 @@ public class Game : MonoBehaviour {
 	[HideInInspector]
 	public bool paused = false;
 	[HideInInspector]
-	public int muteLevel = 0;
+	public int muteLevel = 1;
 	// Some additional info:
 	public GameObject screen_title;
 	public GameObject screen_PressAnyKey;

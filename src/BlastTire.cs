@@ -9,7 +9,7 @@ public class BlastTire : MonoBehaviour
 {
 	public virtual void Start ()
 	{
-		UnityEngine.Object.Destroy ((UnityEngine.Object)((Component)this).gameObject, (float)6);
+		UnityEngine.Object.Destroy (gameObject, 6);
 		
 	}
 

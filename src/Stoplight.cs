@@ -52,7 +52,7 @@ public class Stoplight : MonoBehaviour
 			yellowLight,
 			greenLight
 		};
-		snd = (AudioSource)(((Component)this).gameObject.AddComponent (typeof(AudioSource)));
+		snd = (AudioSource)(gameObject.AddComponent (typeof(AudioSource)));
 		g.setMode ("pan");
 		// Waiting for a press and then a release makes one key press advance exactly one stage, so
 		// a held key cannot skip both stages.
@@ -73,22 +73,17 @@ public class Stoplight : MonoBehaviour
 		g.showChildren (g.screen_title.gameObject, false);
 		Camera cam = Camera.main;
 		Car car = g.car;
-		((Component)cam).transform.position = ((Component)car).transform.position - ((Component)car).transform.forward * (float)3;
-		float x;
-		Vector3 position;
-		float y;
-		Vector3 position1;
-		x = ((Component)car).transform.position.y + 4;
-		position = ((Component)cam).transform.position;
-		position.y = y = x;
-		((Component)cam).transform.position = position1 = position;
-		MonoBehaviour.print (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition ("MOVE cam behind car:", cam), ":"), car), ":"), ((Component)cam).transform.position));
+		cam.transform.position = car.transform.position - car.transform.forward * 3;
+		Vector3 position = cam.transform.position;
+		position.y = car.transform.position.y + 4;
+		cam.transform.position = position;
+		MonoBehaviour.print (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition (RuntimeServices.op_Addition ("MOVE cam behind car:", cam), ":"), car), ":"), cam.transform.position));
 		if (FlagGirl != null) {
 			FlagGirlBody.active = true;
 			FlagStick.active = true;
 			FlagGirl.animation.Play ();
 			if (!g.inAuthoring)
-				yield return new WaitForSeconds ((float)3);
+				yield return new WaitForSeconds (3);
 		}
 		isActive = true;
 		// The test increments cCount, so the body runs with 1, 2, 3 and 4. Steps 1 and 2 play the
@@ -96,29 +91,29 @@ public class Stoplight : MonoBehaviour
 		// race, and step 4 only waits.
 		while (cCount++ < 4) {
 			if (cCount == 1)
-				((Component)snd).audio.PlayOneShot (snd_ignition);
+				snd.audio.PlayOneShot (snd_ignition);
 			if (cCount < 3)
-				((Component)snd).audio.PlayOneShot (snd_Count);
+				snd.audio.PlayOneShot (snd_Count);
 			else if (cCount == 3) {
-				((Component)snd).audio.PlayOneShot (snd_Go);
-				((Component)snd).audio.PlayOneShot (snd_Gunshot);
+				snd.audio.PlayOneShot (snd_Go);
+				snd.audio.PlayOneShot (snd_Gunshot);
 				Game g = (Game)(UnityEngine.Object.FindObjectOfType (typeof(Game)));
 				g.setMode ("race");
 			}
 			// Red, yellow and green light in turn, each switching off the one before, and step 4
 			// changes no light.
 			if (cCount < 4) {
-				((Component)lights[cCount - 1]).gameObject.active = true;
+				lights[cCount - 1].gameObject.active = true;
 				if (cCount > 1)
-					((Component)lights[cCount - 2]).gameObject.active = false;
+					lights[cCount - 2].gameObject.active = false;
 			}
 			yield return new WaitForSeconds (countTime);
 		}
 		// The flag figure is removed one second after the last step, and the stoplight object is
 		// removed at once.
 		if (FlagGirl)
-			UnityEngine.Object.Destroy ((UnityEngine.Object)FlagGirl.gameObject, (float)1);
-		UnityEngine.Object.Destroy ((UnityEngine.Object)((Component)this).gameObject);
+			UnityEngine.Object.Destroy (FlagGirl.gameObject, 1);
+		UnityEngine.Object.Destroy (gameObject);
 		
 	}
 
@@ -126,26 +121,16 @@ public class Stoplight : MonoBehaviour
 	{
 		if (!isActive)
 			return;
-		float z;
-		Vector3 localPosition;
-		float y;
-		Vector3 localPosition1;
 		// From step 3 the object moves 0.1 back in local z every physics step until it is
 		// destroyed. Before that it sinks 0.1 per step until local y reaches -0.8.
 		if (cCount >= 3) {
-			z = ((Component)this).transform.localPosition.z - 0.1f;
-			localPosition = ((Component)this).transform.localPosition;
-			localPosition.z = y = z;
-			((Component)this).transform.localPosition = localPosition1 = localPosition;
-		} else if (!(((Component)this).transform.localPosition.y <= -0.8f)) {
-			float x;
-			Vector3 localPosition2;
-			float y1;
-			Vector3 localPosition3;
-			x = ((Component)this).transform.localPosition.y - 0.1f;
-			localPosition2 = ((Component)this).transform.localPosition;
-			localPosition2.y = y1 = x;
-			((Component)this).transform.localPosition = localPosition3 = localPosition2;
+			Vector3 localPosition = transform.localPosition;
+			localPosition.z -= 0.1f;
+			transform.localPosition = localPosition;
+		} else if (!(transform.localPosition.y <= -0.8f)) {
+			Vector3 localPosition = transform.localPosition;
+			localPosition.y -= 0.1f;
+			transform.localPosition = localPosition;
 		}
 	}
 }

@@ -93,9 +93,9 @@ public class Game : MonoBehaviour {
 		// dbFinish puts the player five path points before the end of the path list, so the finish
 		// line is reached quickly.
 		if (dbFinish) {
-			int _x = paths.points.length - 5;
-			car.pcPathsMetCurLap = _x;
-			car.pCurPathNum = _x;
+			int _pathNum = paths.points.length - 5;
+			car.pcPathsMetCurLap = _pathNum;
+			car.pCurPathNum = _pathNum;
 		}
 	}
 	
@@ -133,14 +133,14 @@ public class Game : MonoBehaviour {
 			float _s = Mathf.Floor(_t);
 			float _m = (_s/60);
 			_s = _s%60;
-			string _y = Mathf.FloorToInt(_m)+"";
-			string _z = Mathf.FloorToInt(_s)+"";
+			string _mm = Mathf.FloorToInt(_m)+"";
+			string _ss = Mathf.FloorToInt(_s)+"";
 			string _mss = Mathf.FloorToInt(_ms)+"";
 			// Pads each field to two digits; minutes above 99 simply show more digits.
-			if (_y.Length < 2) _y = "0"+_y;
-			if (_z.Length < 2) _z = "0"+_z;
+			if (_mm.Length < 2) _mm = "0"+_mm;
+			if (_ss.Length < 2) _ss = "0"+_ss;
 			if (_mss.Length < 2) _mss = "0"+_mss;
-			String txt = _y+":"+_z+":"+_mss;
+			String txt = _mm+":"+_ss+":"+_mss;
 			clockTxt.text = txt;
 			updateRankTxt();
 			yield return new WaitForSeconds(0.05f);
@@ -179,15 +179,13 @@ public class Game : MonoBehaviour {
 				}
 			}
 		}
-		int _y;
-		int _t = _y = _rank;
-		if (_t == 1) {
+		if (_rank == 1) {
 			txt_rank.text = "1st";
 		}else {
-			if (_t == 2) {
+			if (_rank == 2) {
 				txt_rank.text = "2nd";
 			}else {
-				if (_t == 3) {
+				if (_rank == 3) {
 					txt_rank.text = "3rd";
 				}else {
 					// Every rank from 4 upward gets the suffix th, e.g. 5th.
@@ -206,11 +204,11 @@ public class Game : MonoBehaviour {
 		if (obj.renderer) {
 			obj.renderer.enabled = boo;
 		}
-		for(int _1 = 0; _1 < obj.transform.GetChildCount(); _1++) { // Lv1 childs
-			Transform _lvl1 = obj.transform.GetChild(_1);
+		for(int _i = 0; _i < obj.transform.GetChildCount(); _i++) { // Lv1 childs
+			Transform _lvl1 = obj.transform.GetChild(_i);
 			_lvl1.renderer.enabled = boo;
-			for(int _2 = 0; _2 < _lvl1.transform.GetChildCount(); _2++)  { // Lv2 childs
-				Transform _lvl2 = _lvl1.transform.GetChild(_2);
+			for(int _j = 0; _j < _lvl1.transform.GetChildCount(); _j++)  { // Lv2 childs
+				Transform _lvl2 = _lvl1.transform.GetChild(_j);
 				_lvl2.renderer.enabled = boo;
 			}
 		}
@@ -248,11 +246,11 @@ public class Game : MonoBehaviour {
 			showChildren(this.speedometer,false);
 			showChildren(screen_finish,true);
 			showChildren(txt_staticInfo.gameObject,true);
-			Vector3 _vec4 = screen_finish.transform.localPosition;
+			Vector3 _finishPos = screen_finish.transform.localPosition;
 			// Places the finish screen at y = -6; Update and FixedUpdate then slide it up until it
 			// passes 0.26.
-			float _fin = _vec4.y = -6;
-			Vector3 _vec5 = (screen_finish.transform.localPosition = _vec4);
+			_finishPos.y = -6;
+			screen_finish.transform.localPosition = _finishPos;
 			txt_staticInfo.gameObject.active = true;// Components aren't actually deactivated right now, since this doesn't remove children:(
 			// Qualification is read from the rank text, so it depends on updateRankTxt having last
 			// written "1st".
@@ -329,11 +327,9 @@ public class Game : MonoBehaviour {
 			// Both this and FixedUpdate raise the finish screen, here by 0.02 per frame and there
 			// by 2 per second of physics time.
 			if (screen_finish.transform.localPosition.y < 0.26F) {//clear comp@end of race
-				float _y;
-				Vector3 _vec6;
-				Vector3 _vec7 = (_vec6 = screen_finish.transform.localPosition);
-				_y = _vec6.y = screen_finish.transform.localPosition.y + 0.02f;
-				screen_finish.transform.localPosition = _vec6;
+				Vector3 _finishPos = screen_finish.transform.localPosition;
+				_finishPos.y += 0.02f;
+				screen_finish.transform.localPosition = _finishPos;
 			}
 			if (Input.GetKeyUp("space")) {
 				// Loads the scene for trackNum: the next track after a first place, otherwise the
@@ -348,11 +344,9 @@ public class Game : MonoBehaviour {
 		cframe++;
 		if (mode == "finish"){
 			if (screen_finish.transform.localPosition.y < 0.26F) {//clear comp@end of race
-				float _y;
-				Vector3 _vec8;
-				Vector3 _vec9 = (_vec8 = screen_finish.transform.localPosition);
-				_y = _vec8.y = screen_finish.transform.localPosition.y + 2*Time.deltaTime;
-				screen_finish.transform.localPosition = _vec8;
+				Vector3 _finishPos = screen_finish.transform.localPosition;
+				_finishPos.y += 2*Time.deltaTime;
+				screen_finish.transform.localPosition = _finishPos;
 			}
 		}
 	}
@@ -376,11 +370,9 @@ public class Game : MonoBehaviour {
 	/// </summary>
 	public virtual IEnumerator inform (string txt,float dur,Color clr) {
 		infoTxt.gameObject.active = true;
-		Color _1 = infoTxt.renderer.material.color;
-		int _2;
-		int _3 = _2 = 100;
-		float _4 = _1.a = _3;
-		infoTxt.renderer.material.color = _1;
+		Color _color = infoTxt.renderer.material.color;
+		_color.a = 100;
+		infoTxt.renderer.material.color = _color;
 		
 		infoTxt.transform.localScale = new Vector3(1,1,1);
 		infoTxt.text = txt;
@@ -388,12 +380,9 @@ public class Game : MonoBehaviour {
 		yield return new WaitForSeconds(dur);
 		while (true) {
 			if (infoTxt.renderer.material.color.a > 0){
-				float _2_1 = infoTxt.renderer.material.color.a;
-				float _3_1;
-				Color _4_1;
-				Color _5 = (_4_1 = infoTxt.renderer.material.color);
-				float _6 = _4_1.a = _3_1 = _2_1*0.9f;
-				infoTxt.renderer.material.color = _4_1;
+				_color = infoTxt.renderer.material.color;
+				_color.a *= 0.9f;
+				infoTxt.renderer.material.color = _color;
 			}
 			if (infoTxt.transform.localScale.magnitude > 0.1f) {
 				infoTxt.transform.localScale = infoTxt.transform.localScale*0.9f;

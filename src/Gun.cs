@@ -29,7 +29,7 @@ public class Gun : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start () {
 		tf = transform;
-		car = (Car)((Transform)transform.parent).GetComponent(typeof(Car)) as Car;
+		car = (Car)transform.parent.GetComponent(typeof(Car));
 		g = (Game)FindObjectOfType(typeof(Game));
 		if (g != null) mouseAimEnabled = g.mouseAimEnabled;
 		if (!car.isPlayer) {
@@ -37,9 +37,9 @@ public class Gun : MonoBehaviour {
 			// Computer cars fire less often, and only after a full lock period: the multiplier is
 			// 20 minus the unlock level, floored at 13, plus 5 per enemyID; for example, unlock
 			// level 2 and enemyID 1 give 25*18+5 = 455.
-			int unlockLev = 20 - g.unlockLevel;
-			if (unlockLev < 13) unlockLev = 13;
-			fireRate *= unlockLev;
+			int fireRateMultiplier = 20 - g.unlockLevel;
+			if (fireRateMultiplier < 13) fireRateMultiplier = 13;
+			fireRate *= fireRateMultiplier;
 			fireRate += (car.enemyID * 5);
 			cShootLock = fireRate;
 		}

@@ -29,21 +29,13 @@ public class CamOrbit : MonoBehaviour {
 			vel *= 0.98f;
 		}
 		tf.LookAt(new Vector3(0,0,0));
-		float x;
-		Vector3 v;
-		float dx;
-		Vector3 w;
-		v = tf.localPosition;
-		x = tf.localPosition.x+vel;
-		v.x = x;
-		w = v;
-		tf.localPosition = w;
+		Vector3 v = tf.localPosition;
+		v.x += vel;
+		tf.localPosition = v;
 		v = tf.position;
 		// z advances four times as far as x each step.
-		dx = tf.position.z+vel*4;
-		v.z = dx;
-		w = v;
-		tf.position = w;
+		v.z += vel*4;
+		tf.position = v;
 		mars.transform.RotateAroundLocal (new Vector3(0,1,0),0.1f*Time.deltaTime);
 	}
 }

@@ -49,8 +49,7 @@ public class CarCam : MonoBehaviour
                     if (flipWater)
                     {
                         Quaternion waterRot = g.water.transform.rotation;
-                        int camZ = -180;
-                        waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, camZ);
+                        waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, -180);
                         g.water.transform.rotation = waterRot;
                     }
                     isUnderwater = true;
@@ -60,8 +59,7 @@ public class CarCam : MonoBehaviour
             if (isUnderwater) if (tf.position.y > g.water.transform.position.y)
                 {
                     Quaternion waterRot = g.water.transform.rotation;
-                    int camZ = 0;
-                    waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, camZ);
+                    waterRot.eulerAngles = new Vector3(waterRot.eulerAngles.x, waterRot.eulerAngles.y, 0);
                     g.water.transform.rotation = waterRot;
                     isUnderwater = false;
                     RenderSettings.fogEndDistance = fogFar;
@@ -86,9 +84,8 @@ public class CarCam : MonoBehaviour
             localSpeed = 2.0f;
             transform.position = Vector3.Lerp(transform.position, newPos, Time.deltaTime * localSpeed);
             transform.LookAt(wantedPosition + Vector3.up * targetHeight);
-            int camX = 0;
             Vector3 camE = transform.localEulerAngles;
-            camE.x = camX;
+            camE.x = 0;
             transform.localEulerAngles = camE;
         } else {
             newPos = target.position - target.transform.forward * distance;

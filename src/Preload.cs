@@ -29,7 +29,7 @@ public class Preload : MonoBehaviour
 	public virtual void Awake ()
 	{
 		progText = (GUIText)(GameObject.Find ("progText").GetComponent (typeof(GUIText)));
-		((Component)progText).gameObject.active = false;
+		progText.gameObject.active = false;
 		// Level 0 is the intro case: the background and logos are hidden, and Update skips all
 		// streaming work.
 		if (preloadLevelNum == 0) {

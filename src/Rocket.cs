@@ -60,7 +60,7 @@ public class Rocket : MonoBehaviour
 		snd = (AudioSource)(gameObject.AddComponent(typeof(AudioSource)));
 	    snd.PlayOneShot(snd_Launch);
 		
-		UnityEngine.Object.Destroy(gameObject, (float)(4));
+		UnityEngine.Object.Destroy(gameObject, 4);
 	}
 
 	public virtual void  Update()

@@ -31,10 +31,10 @@ public class speedometer : MonoBehaviour
 		// Outside race mode the needle and both texts keep their last state.
 		if (g.mode != "race")
 			return;
-		((Component)this).transform.localRotation = Quaternion.identity;
+		transform.localRotation = Quaternion.identity;
 		// Speed is the rigidbody's velocity magnitude times sensitivity, floored to whole units.
-		mph = Mathf.Floor (((Component)car).rigidbody.velocity.magnitude * sensitivity);
-		((Component)this).transform.Rotate ((float)0, -180 + mph * needleSensitivity, (float)0);
+		mph = Mathf.Floor (car.rigidbody.velocity.magnitude * sensitivity);
+		transform.Rotate (0, -180 + mph * needleSensitivity, 0);
 		string s = RuntimeServices.op_Addition (string.Empty, mph);
 		// Padding works like this: 7 shows as "007", 42 as "042", and 150 stays unchanged.
 		if (!(mph >= 10))

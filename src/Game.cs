@@ -199,17 +199,17 @@ public class Game : MonoBehaviour {
 	/// Sets renderer visibility on the object and on its children two levels deep; deeper
 	/// descendants are left alone. Every child at those two levels must have a renderer.
 	/// </summary>
-	public virtual void showChildren (GameObject obj,bool boo) {
+	public virtual void showChildren (GameObject obj,bool visible) {
 		if (obj == null) return;
 		if (obj.renderer) {
-			obj.renderer.enabled = boo;
+			obj.renderer.enabled = visible;
 		}
 		for(int _i = 0; _i < obj.transform.GetChildCount(); _i++) { // Lv1 childs
 			Transform _lvl1 = obj.transform.GetChild(_i);
-			_lvl1.renderer.enabled = boo;
+			_lvl1.renderer.enabled = visible;
 			for(int _j = 0; _j < _lvl1.transform.GetChildCount(); _j++)  { // Lv2 childs
 				Transform _lvl2 = _lvl1.transform.GetChild(_j);
-				_lvl2.renderer.enabled = boo;
+				_lvl2.renderer.enabled = visible;
 			}
 		}
 	}

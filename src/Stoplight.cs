@@ -97,7 +97,6 @@ public class Stoplight : MonoBehaviour
 			else if (cCount == 3) {
 				snd.audio.PlayOneShot (snd_Go);
 				snd.audio.PlayOneShot (snd_Gunshot);
-				Game g = (Game)(UnityEngine.Object.FindObjectOfType (typeof(Game)));
 				g.setMode ("race");
 			}
 			// Red, yellow and green light in turn, each switching off the one before, and step 4
